@@ -39,7 +39,7 @@ namespace MellaLio.Apps
 				{
 					// The relative part is appended because the base ends with "/"; without it the
 					// last segment would be replaced.
-					Uri methodAddress = new Uri(new Uri("https://portal.example/WCF/ServiceAuth.svc/ep2/"), "IsAvailable");
+					Uri methodAddress = new Uri(new Uri(Constants.ENDPOINT_URI_REST), "IsAvailable");
 
 					using (HttpClient client = new HttpClient()
 					{ 
@@ -182,8 +182,7 @@ namespace MellaLio.Apps
 
 			try
             {
-				// Same base address as IsAvailable; keep both in step.
-				Uri methodAddress = new Uri(new Uri("https://portal.example/WCF/ServiceAuth.svc/ep2/"), methodName);
+				Uri methodAddress = new Uri(new Uri(Constants.ENDPOINT_URI_REST), methodName);
 
                 string json = JsonConvert.SerializeObject(args);
 
@@ -263,7 +262,7 @@ namespace MellaLio.Apps
 				args.GetType().GetRuntimeProperty("Id")?.SetValue(args, Singleton.Current.Id);
 				args.GetType().GetRuntimeProperty("Token")?.SetValue(args, Singleton.Current.Token);
 
-				Uri methodAddress = new Uri(new Uri("https://portal.example/WCF/ServiceAuth.svc/ep2/"), methodName);
+				Uri methodAddress = new Uri(new Uri(Constants.ENDPOINT_URI_REST), methodName);
 
 				string json = JsonConvert.SerializeObject(args);
 

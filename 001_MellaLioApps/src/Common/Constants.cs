@@ -5,7 +5,10 @@ namespace MellaLio.Apps.Common
 {
     public static class Constants
     {
-        public const string ENDPOINT_URI_REST = "https://loans.example/WCF/ServiceAuth.svc/ep2/";
+        /// <summary>
+        /// The service's base address, ending with "/"; the host may point it elsewhere at start.
+        /// </summary>
+        public static string ENDPOINT_URI_REST = "https://loans.example/WCF/ServiceAuth.svc/ep2/";
         /// <summary>
         /// 1024 * 1024 / 4 = 262144 bytes, a quarter of a MiB, the cap for ordinary responses.
         /// </summary>

@@ -96,7 +96,12 @@ namespace MellaLio.Apps.Models
             set { SetProperty(ref _errorText, value); }
         }
 
-        public bool IsEnabled { get; set; } = true;
+        private bool _isEnabled = true;
+        public bool IsEnabled
+        {
+            get { return _isEnabled; }
+            set { SetProperty(ref _isEnabled, value); }
+        }
 
         #endregion property
 

@@ -7,9 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using MellaLio.Auth.Service.Core;
 using MellaLio.Apps.Models;
-using MellaLio.Apps.Services;
 
 namespace MellaLio.Apps.ViewModels {
     /// <summary>

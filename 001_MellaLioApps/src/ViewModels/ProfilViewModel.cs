@@ -1,5 +1,4 @@
 using MellaLio.Auth.Models;
-using MellaLio.Auth.Service.Core;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using MellaLio.Apps.ViewModels.Pages;
 
 namespace MellaLio.Apps.ViewModels {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using MellaLio.Apps.Logic;
 using MellaLio.Apps.Models;
 using MellaLio.Apps.ViewModels;
 using Xamarin.Forms;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using MellaLio.Apps.ViewModels;
 using MellaLio.Apps.Models;
 using MellaLio.Apps.Common;
+using CoreViewModel = MellaLio.Apps.ViewModels.CoreViewModel;
 
 namespace MellaLio.Apps.Views
 {
@@ -73,12 +74,12 @@ namespace MellaLio.Apps.Views
 			MainLayout.Children.Add(lblMessage);
         }
 
-        private void CreateLayoutDocument(ObservableCollection<Document> Documents)
+        private void CreateLayoutDocument(ObservableCollection<Models.Document> Documents)
         {
 			MainLayout.HorizontalOptions = LayoutOptions.Center;
             MainLayout.VerticalOptions = LayoutOptions.Fill;
 
-            var grouping = new ObservableCollection<CoreViewModel.Grouping<string, Document>>();
+            var grouping = new ObservableCollection<CoreViewModel.Grouping<string, Models.Document>>();
 
             // Distinct keeps first-seen order, so sections A, B, A give groups A then B.
             string[] uniqueDates = vm.ListeDocuments.Select(x => x.Section).Distinct().ToArray();
@@ -87,14 +88,14 @@ namespace MellaLio.Apps.Views
             {
                 var grpBy = uniqueDates[i];
                 if(vm.ListeDocuments.Any(d=>d.Section==grpBy))
-                    grouping.Add(new CoreViewModel.Grouping<string, Document>(grpBy, new List<Document>()));
+                    grouping.Add(new CoreViewModel.Grouping<string, Models.Document>(grpBy, new List<Models.Document>()));
             }
 
             foreach (var grpBy in grouping)
                 vm.ListeDocuments.Where(d=>d.Section == grpBy.Key).ForEach(
                     d => grouping.FirstOrDefault(x => x.Key == grpBy.Key).Add(d));
 
-            vm.OperationsGrouped = new ObservableCollection<CoreViewModel.Grouping<string, Document>>(grouping);
+            vm.OperationsGrouped = new ObservableCollection<CoreViewModel.Grouping<string, Models.Document>>(grouping);
 
 
 			listView.ItemSelected += (sender, e) => {
@@ -105,7 +106,7 @@ namespace MellaLio.Apps.Views
 
                 // Clearing the selection afterwards lets the same document be picked twice in a
                 // row.
-                vm.SelectedDocument = (Document)e.SelectedItem;
+                vm.SelectedDocument = (Models.Document)e.SelectedItem;
 
                 //on desactive la selection courante
                 ((ListView)sender).SelectedItem = null;

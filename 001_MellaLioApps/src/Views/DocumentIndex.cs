@@ -4,24 +4,15 @@ using System;
 using System.Threading.Tasks;
 using System.Linq;
 using Xfx;
-using Auth.Models.Pagination;
 using Xamarin.Forms;
 using FormsPlugin.Iconize;
 using MellaLio.Auth.Models.DTO;
 using MellaLio.Apps.Models;
 using MellaLio.Apps.ViewModels;
 
-using MellaLio.Apps.Components;
-using MellaLio.Apps.Components.Languages;
 
-using MellaLio.Apps.ViewModels.GestionContrat;
-using MellaLio.Apps.Views.GestionContratViews;
 using Version.Plugin.Abstractions;
 using Version.Plugin;
-using MellaLio.Apps.Views.GestionSinistreViews;
-using MellaLio.Apps.Enums;
-using MellaLio.Apps.ViewModels.EspaceClient;
-using MellaLio.Apps.ViewModels.GestionSinistre;
 using MellaLio.Apps.Views.CoreView;
 
 namespace MellaLio.Apps.Views

@@ -2,21 +2,17 @@ using System;
 using System.Threading.Tasks;
 
 using MellaLio.Apps.ViewModels;
-using MellaLio.Apps.Views.Base;
-using MellaLio.Apps.Models.WebServices;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Newtonsoft.Json;
 
-using Xfx.Controls.Models;
 
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 
 using MellaLio.Apps.Common;
-using MellaLio.Apps.Helpers;
 using MellaLio.Apps.Models;
 using Plugin.Messaging;
 

@@ -1,22 +1,12 @@
 using MellaLio.Apps.Renderers;
 using MellaLio.Apps.ViewModels;
-using MellaLio.Models;
 using Xamarin.Forms;
 
 namespace MellaLio.Apps.Views
 {
     public partial class ProduitPage : ContentPage
     {
-        #region Contructor 
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ProduitPage"/> class.
-        /// </summary>
-        public ProduitPage()
-        {
-            InitializeComponent();
-        }
-        #endregion
+        private ListView listView;
 
         /// <summary>
         /// Builds the layout in code; row indexes passed to AddRow must stay within the eight

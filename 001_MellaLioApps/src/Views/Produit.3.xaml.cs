@@ -1,9 +1,23 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace MellaLio.Apps.Views
 {
 	public partial class ProduitPage : ContentPage
 	{
+		/// <summary>
+		/// Hands the group header cells of CreateGroupHeaderTemplate to the list's template.
+		/// </summary>
+		private class GroupHeaderTemplateLoader
+		{
+			public ProduitPage root;
+
+			public object LoadDataTemplate()
+			{
+				return root.CreateGroupHeaderTemplate().CreateContent();
+			}
+		}
+
 		private DataTemplate CreateGroupHeaderTemplate()
 		{
 			// The factory runs for every header cell created, so the colour is looked up again

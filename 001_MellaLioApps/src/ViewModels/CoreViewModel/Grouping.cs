@@ -5,9 +5,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using System.Collections;
 using MellaLio.Apps.Common;
-using MellaLio.Apps.ViewModels.Pages;
-using LanleRa.Apps.Interfaces;
-using MellaLio.Apps.Resources.Icons;
 
 namespace MellaLio.Apps.ViewModels.CoreViewModel {
     /// <summary>

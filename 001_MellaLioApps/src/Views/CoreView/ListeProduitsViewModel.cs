@@ -5,21 +5,10 @@ using Xamarin.Forms;
 using MellaLio.Apps.ViewModels;
 using Xfx;
 using MellaLio.Apps.Common;
-using MellaLio.Apps.Services.DataService;
-using MellaLio.Apps.Properties;
-using MellaLio.Apps.Services;
 using System.Net.Http;
 using task = System.Threading.Tasks;
-using MellaLio.Apps.Views.Helpers;
-using static MellaLio.Apps.Converters.Bool2VisibilityConverter;
-using MellaLio.Apps.Models.JsonRequest;
 using System.Linq.Expressions;
 using MellaLio.Auth.Models;
-using MellaLio.Serialization;
-using MellaLio.Apps.Views.Controls;
-using MellaLio.Apps.Services;
-using static MellaLio.Apps.Services.DataService.ServerDataService;
-using static MellaLio.Apps.StoreData.Constantes;
 
 namespace MellaLio.Apps.Views.CoreView
 {

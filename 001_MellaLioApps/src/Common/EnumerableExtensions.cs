@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+namespace MellaLio.Apps.Common
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>
+        /// Runs the action on each item in order, as List.ForEach does for any sequence.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+                action(item);
+        }
+    }
+}
