@@ -282,7 +282,7 @@ namespace MellaLio.Apps
 					// discarded.
 					if (response.StatusCode != System.Net.HttpStatusCode.OK)
 					{
-						throw new Exception($"Error retrieving stream (code:{response.StatusCode})");
+						throw new MellaLioException($"Error retrieving stream (code:{response.StatusCode})");
 					}
 
 					result = responseContent;
@@ -305,6 +305,12 @@ namespace MellaLio.Apps
 				Log.Error(nameof(RunStream) + "_Exception", includeUserId: true,
 						  properties: new Tuple<string, string>(nameof(ex.Message), ex.Message)
 				);
+
+				// A refused document reaches customException, as service errors do in Run.
+				if (ex is MellaLioException mellaLioException)
+				{
+					customException?.Invoke(mellaLioException);
+				}
 			}
 			return result;
 		}

@@ -271,7 +271,12 @@ public sealed class Phone : IDisposable
                 text.AppendLine($"{pad}pdf view: {pdf.Uri}");
                 break;
             case Label label:
-                text.AppendLine(Indent(string.Join(" · ", Texts(label)), depth * 2));
+                var texts = string.Join(" · ", Texts(label));
+                if (texts.Length > 0) text.AppendLine(Indent(texts, depth * 2));
+                break;
+            case Grid grid when !Interactive(grid):
+                foreach (var row in grid.Children.GroupBy(Grid.GetRow).OrderBy(r => r.Key))
+                    text.AppendLine($"{pad}{string.Join("  ", row.SelectMany(Texts))}");
                 break;
             case Image:
                 break;
@@ -280,6 +285,10 @@ public sealed class Phone : IDisposable
                 break;
         }
     }
+
+    private static bool Interactive(Element element) =>
+        element is Entry or Button or Picker or ListView || (element as View)?.GestureRecognizers.Count > 0
+        || ((IElementController)element).LogicalChildren.Any(Interactive);
 
     private void WriteList(ListView list, StringBuilder text, int depth)
     {
@@ -290,7 +299,7 @@ public sealed class Phone : IDisposable
             for (var i = 0; i < items.Count; i++)
             {
                 var row = i; var cell = items[i];
-                text.AppendLine($"{pad}{Number(_ => list.NotifyRowTapped(row, cell))} {string.Join(" · ", CellTexts(cell))}");
+                text.AppendLine($"{pad}{Number(_ => list.NotifyRowTapped(row, cell))} {string.Join(" · ", CellTexts(cell))}{Highlight(cell)}");
             }
             return;
         }
@@ -305,6 +314,10 @@ public sealed class Phone : IDisposable
             }
         }
     }
+
+    /// <summary>A row whose background stands out from the white list, as a selected menu entry does.</summary>
+    private static string Highlight(Cell cell) =>
+        cell is ViewCell { View: { } view } && view.BackgroundColor != Color.Default && view.BackgroundColor != Color.White ? " (highlighted)" : "";
 
     private static IEnumerable<string> CellTexts(Cell cell) => cell switch
     {

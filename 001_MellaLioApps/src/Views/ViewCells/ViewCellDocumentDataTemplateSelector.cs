@@ -20,7 +20,7 @@ namespace MellaLio.Apps.Views.ViewCells
             
             // A null item or a non-Document item returns null; every Document item shares the same
             // template instance.
-            var doc = item as Document;
+            var doc = item as Models.Document;
             if (doc == null)
                 return null;
             
