@@ -20,6 +20,13 @@ public class ProfileTests
         return session;
     }
 
+    private static void FillPasswords(Session session, string newPassword, string confirmation)
+    {
+        session.Type("Votre mot de passe actuel", "Maison2024!");
+        session.Type("Nouveau mot de passe", newPassword);
+        session.Type("Retapez votre nouveau mot de passe", confirmation);
+    }
+
     [Fact]
     public void TheProfileShowsPhoneAndMailLockedAndTheMovedInNoticeIsSentOnlyWhenConfirmed()
     {
@@ -51,28 +58,22 @@ public class ProfileTests
     }
 
     [Theory]
-    [InlineData("Maison2025!", "Maison2025!", I18N_Similar)]
+    [InlineData("Maison2025!", "Maison2025!", "Le nouveau mot de passe ressemble trop à l’ancien")]
     [InlineData("abcdefgh", "abcdefgh", "Au moins une majuscule, Au moins un nombre")]
     [InlineData("Jardin#77", "Jardin#78", "La confirmation du mot de passe est incorrecte")]
     public void ThePasswordScreenStopsAtTheFirstFailingCheckWithoutSendingACode(string newPassword, string confirmation, string alert)
     {
         using var session = SignedIn("Modifier votre mot de passe");
-        session.Type("Votre mot de passe actuel", "Maison2024!");
-        session.Type("Nouveau mot de passe", newPassword);
-        session.Type("Retapez votre nouveau mot de passe", confirmation);
+        FillPasswords(session, newPassword, confirmation);
         Assert.Contains(alert, session.Tap("button (Valider)"));
         Assert.Empty(session.Server.Outbox);
     }
-
-    private const string I18N_Similar = "Le nouveau mot de passe ressemble trop à l’ancien";
 
     [Fact]
     public void ChangingThePasswordTakesTheSentCodeAndOnlyTheNewPasswordSignsIn()
     {
         using var session = SignedIn("Modifier votre mot de passe");
-        session.Type("Votre mot de passe actuel", "Maison2024!");
-        session.Type("Nouveau mot de passe", "Jardin#77");
-        session.Type("Retapez votre nouveau mot de passe", "Jardin#77");
+        FillPasswords(session, "Jardin#77", "Jardin#77");
         session.Type("picker", "1");
         session.Tap("button (Valider)");
         Assert.Equal(("Mail", "jean.dupont@mail.be"), (session.Server.Outbox[0].Channel, session.Server.Outbox[0].To));
@@ -93,9 +94,7 @@ public class ProfileTests
     public void TooManyWrongCodesForThePasswordReturnToLogin()
     {
         using var session = SignedIn("Modifier votre mot de passe");
-        session.Type("Votre mot de passe actuel", "Maison2024!");
-        session.Type("Nouveau mot de passe", "Jardin#77");
-        session.Type("Retapez votre nouveau mot de passe", "Jardin#77");
+        FillPasswords(session, "Jardin#77", "Jardin#77");
         session.Tap("button (Valider)");
         var wrong = session.LastCode == "000000" ? "111111" : "000000";
         session.Type("entry \"\"", wrong);
