@@ -31,8 +31,6 @@ public sealed class Phone : IDisposable
     /// <summary>How long the phone waits for what a command started before it shows the screen anyway.</summary>
     public TimeSpan Patience { get; set; } = TimeSpan.FromSeconds(20);
 
-    public IReadOnlyList<Exception> Crashes => ui.Crashes;
-
     public AlertArguments Alert => alerts.Count > 0 ? alerts.Peek() : null;
 
     /// <summary>Starts the app on this thread, which becomes the phone's UI thread.</summary>

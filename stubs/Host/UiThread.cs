@@ -14,9 +14,6 @@ public sealed class UiThread : SynchronizationContext
     /// <summary>Async void methods of the app that have not finished yet.</summary>
     public int Outstanding => Volatile.Read(ref outstanding);
 
-    /// <summary>Exceptions that reached the UI thread unhandled: on Android they end the app.</summary>
-    public List<Exception> Crashes { get; } = new();
-
     public override void Post(SendOrPostCallback d, object state)
     {
         lock (queue) queue.Enqueue((d, state));
@@ -58,7 +55,7 @@ public sealed class UiThread : SynchronizationContext
         var previous = Current;
         SetSynchronizationContext(this);
         try { action(); }
-        catch (Exception ex) { Crashes.Add(ex); Console.Error.WriteLine($"! crash: {ex}"); }
+        catch (Exception ex) { Console.Error.WriteLine($"! crash (on Android the app would end): {ex}"); }
         finally { SetSynchronizationContext(previous); }
     }
 
