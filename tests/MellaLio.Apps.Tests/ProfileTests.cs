@@ -11,13 +11,29 @@ public class ProfileTests
         session.SignIn("DUPONT01", "Maison2024!");
         session.Menu("Mon profil");
         if (screen != null)
-        {
-            session.Tap("toolbar: Editer le profil");
-            session.Tap(screen);
-            session.Type("Indiquez votre mot de passe", "Maison2024!");
-            session.Tap("Continuer");
-        }
+            OpenEditScreen(session, screen);
         return session;
+    }
+
+    /// <summary>From the profile, the edit screen that follows the current password's confirmation.</summary>
+    private static void OpenEditScreen(Session session, string screen)
+    {
+        session.Tap("toolbar: Editer le profil");
+        session.Tap(screen);
+        session.Type("Indiquez votre mot de passe", "Maison2024!");
+        session.Tap("Continuer");
+    }
+
+    /// <summary>Types a code other than the one sent, as often as the service allows, and returns the screen after the last.</summary>
+    private static string SendWrongCodes(Session session)
+    {
+        session.Type("entry \"\"", session.LastCode == "000000" ? "111111" : "000000");
+        for (var i = 1; i < LoanService.LoanServer.MaxCodeErrors; i++)
+        {
+            session.Tap("(Ok)");
+            session.Do(I18N.Close);
+        }
+        return session.Tap("(Ok)");
     }
 
     private static void FillPasswords(Session session, string newPassword, string confirmation)
@@ -96,13 +112,7 @@ public class ProfileTests
         using var session = SignedIn("Modifier votre mot de passe");
         FillPasswords(session, "Jardin#77", "Jardin#77");
         session.Tap("button (Valider)");
-        var wrong = session.LastCode == "000000" ? "111111" : "000000";
-        session.Type("entry \"\"", wrong);
-        session.Tap("(Ok)");
-        session.Do(I18N.Close);
-        session.Tap("(Ok)");
-        session.Do(I18N.Close);
-        Assert.Contains(I18N.ChangePassword_MaxTryAttemp, session.Tap("(Ok)"));
+        Assert.Contains(I18N.ChangePassword_MaxTryAttemp, SendWrongCodes(session));
         Assert.Contains("=== Login ===", session.Do(I18N.Close));
     }
 
@@ -134,16 +144,11 @@ public class ProfileTests
         session.Do(I18N.Close);
         Assert.Contains("entry \"Numéro de GSM\": 0475 11 22 33 (locked)", session.Menu("Mon profil"));
 
-        session.Tap("toolbar: Editer le profil");
-        session.Tap("Modifier votre GSM");
-        session.Type("Indiquez votre mot de passe", "Maison2024!");
-        session.Tap("Continuer");
+        OpenEditScreen(session, "Modifier votre GSM");
         session.Type("Nouveau numéro de GSM", "0476 00 00 00");
         session.Type("picker", "0");
         session.Tap("button (Valider)");
-        session.Type("entry \"\"", session.LastCode == "000000" ? "111111" : "000000");
-        for (var i = 0; i < 2; i++) { session.Tap("(Ok)"); session.Do(I18N.Close); }
-        Assert.Contains(I18N.ChangePhone_MaxTryAttemp, session.Tap("(Ok)"));
+        Assert.Contains(I18N.ChangePhone_MaxTryAttemp, SendWrongCodes(session));
         Assert.Contains("=== Accueil ===", session.Do(I18N.Close));
         Assert.Equal("0475 11 22 33", session.Server.Accounts["DUPONT01"].Phone);
     }
