@@ -144,10 +144,11 @@ public sealed class Phone : IDisposable
         if (alerts.Count > 0)
         {
             var alert = alerts.Peek();
-            if (string.Equals(command, alert.Cancel, StringComparison.OrdinalIgnoreCase) || string.Equals(command, alert.Accept, StringComparison.OrdinalIgnoreCase))
+            var accepted = string.Equals(command, alert.Accept, StringComparison.OrdinalIgnoreCase);
+            if (accepted || string.Equals(command, alert.Cancel, StringComparison.OrdinalIgnoreCase))
             {
                 alerts.Dequeue();
-                ui.Run(() => alert.SetResult(string.Equals(command, alert.Accept, StringComparison.OrdinalIgnoreCase)));
+                ui.Run(() => alert.SetResult(accepted));
             }
         }
         else if (command == "back")
