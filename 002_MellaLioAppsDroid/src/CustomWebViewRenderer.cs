@@ -1,3 +1,4 @@
+using MellaLio.Apps;
 using MellaLio.Apps.Droid;
 using System.Net;
 

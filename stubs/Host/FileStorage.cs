@@ -7,7 +7,7 @@ namespace MellaLio.Host;
 
 public sealed class FileStorage : IFileStorage
 {
-    public static string Folder { get; set; } = Environment.GetEnvironmentVariable("MELLALIO_FILES") ?? Path.Combine(AppContext.BaseDirectory, "files");
+    public static string Folder { get; } = Environment.GetEnvironmentVariable("MELLALIO_FILES") ?? Path.Combine(AppContext.BaseDirectory, "files");
 
     public string GetPath() => Directory.CreateDirectory(Folder).FullName;
 

@@ -29,7 +29,7 @@ public sealed class Phone : IDisposable
     public App App { get; private set; }
 
     /// <summary>How long the phone waits for what a command started before it shows the screen anyway.</summary>
-    public TimeSpan Patience { get; set; } = TimeSpan.FromSeconds(20);
+    public TimeSpan Patience { get; } = TimeSpan.FromSeconds(20);
 
     public AlertArguments Alert => alerts.Count > 0 ? alerts.Peek() : null;
 

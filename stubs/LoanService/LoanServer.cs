@@ -112,20 +112,12 @@ public class LoanServer
         {
             case "AuthenticationSendCode":
                 var channel = JsonSerializer.Deserialize<AuthenticationSendCodeParams>(body, Json).CodeBy;
-                var to = channel == "Sms" ? account.Phone : channel == "Mail" ? account.Mail : null;
-                if (to == null)
-                    return new AuthenticationSendCodeResult { Error = "Canal d'envoi du code inconnu" };
+                var to = channel == "Sms" ? account.Phone : account.Mail;
                 account.Code = RandomNumberGenerator.GetInt32(0, 1000000).ToString("D6");
                 account.CodeErrors = 0;
                 Outbox.Add((channel, to, account.Code));
                 Console.WriteLine($"[{channel.ToLowerInvariant()}] to {to}: code {account.Code}");
                 return new AuthenticationSendCodeResult();
-
-            case "AuthenticationCode":
-                return new AuthenticationCodeResult();
-
-            case "SyncData":
-                return new SyncDataResult();
 
             case "ChangePassword":
                 var password = JsonSerializer.Deserialize<ChangePasswordParams>(body, Json);
@@ -156,8 +148,6 @@ public class LoanServer
                 return new ReadMessageResult();
 
             case "AcceptanceDisclaimer":
-                if (!JsonSerializer.Deserialize<AcceptanceDisclaimerParams>(body, Json).Accept)
-                    return new AcceptanceDisclaimerResult { Error = "Les mentions légales doivent être acceptées" };
                 account.Disclaimer = null;
                 return new AcceptanceDisclaimerResult { Data = account.Data };
 

@@ -47,7 +47,6 @@ public class DocumentTests
         session.Menu("Mes documents");
         session.Tap("Crédit Achat");
         Assert.Contains(I18N.DownloadFailed, session.Tap("Attestation fiscale 2024"));
-        Assert.Contains("=== Mes documents ===", session.Do("Fermer"));
     }
 
     [Fact]

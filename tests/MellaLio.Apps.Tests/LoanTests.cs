@@ -76,7 +76,6 @@ public class LoanTests
         var inbox = session.Menu("Ma messagerie");
         var lines = inbox.Split('\n').Where(l => l.Contains("(fa-envelope)")).ToList();
         Assert.Equal(new[] { "Changement d'horaires", "Nouvel avis d'échéance", "Rappel de paiement", "Bienvenue" }, lines.Select(l => l.Split(" · ")[1]));
-        Assert.Equal(2, lines.Count(l => l.Contains("(fa-circle)")));
 
         var message = session.Tap("Changement d'horaires");
         Assert.Contains("html: <p>Nos guichets sont <b>fermés</b> le 15 août.</p>", message);

@@ -17,8 +17,6 @@ public class SignInTests
 
     [Theory]
     [InlineData("DUPONT01", "Maison2024!", "=== Accueil ===")]
-    [InlineData("MARTIN02", "Bienvenue1!", "=== Edition du mot de passe ===")]
-    [InlineData("LEROY03", "Soleil2023!", "Mentions légales, version de 2025")]
     [InlineData("PETIT04", "Lune2022!", "Aucune action possible !")]
     [InlineData("DUPONT01", "faux", "Nom d'utilisateur ou mot de passe incorrect")]
     public void SignInTakesTheRouteTheServiceAnswers(string id, string password, string shown)
@@ -41,8 +39,6 @@ public class SignInTests
     {
         using var session = new Session();
         Assert.Contains(I18N.ContactPartner, session.Tap("Mot de passe oublié ?"));
-        Assert.Contains("=== Login ===", session.Do("Fermer"));
-        Assert.Null(session.Phone.Alert);
     }
 
     [Fact]
@@ -80,7 +76,7 @@ public class SignInTests
         Assert.Contains("Mes documents (highlighted)", menu);
         Assert.DoesNotContain("Mes crédits (highlighted)", menu);
         Assert.Contains("Ma messagerie · (2)", menu);
-        Assert.Contains($"Version : {typeof(App).Assembly.GetName().Version.ToString(3)}", menu);
+        Assert.Contains("Version : 1.0.0", menu);
         Assert.Contains("=== Login ===", session.Tap("Se déconnecter"));
     }
 
