@@ -18,6 +18,12 @@ namespace MellaLio.Apps
     /// </summary>
     public class CustomHud : View
     {
-        public float Percent { get; set; }
+        public static readonly BindableProperty PercentProperty = BindableProperty.Create(nameof(Percent), typeof(float), typeof(CustomHud), 0f);
+
+        public float Percent
+        {
+            get { return (float)GetValue(PercentProperty); }
+            set { SetValue(PercentProperty, value); }
+        }
     }
 }

@@ -203,7 +203,7 @@ namespace MellaLio.Apps
 
 				// A non-empty Error turns into MellaLioException so it goes through
 				// customException; a null body deserialises to null and throws
-				// NullReferenceException here instead.
+				// NullReferenceException here, which reaches customException too.
 				if (!string.IsNullOrWhiteSpace(result.Error))
 				{
 					throw new MellaLioException { ResultError = result.Error };
@@ -222,7 +222,8 @@ namespace MellaLio.Apps
 
 				Log.Info($"Result {methodName}");
 			}
-			catch (TimeoutException ex)
+			// HttpClient reports its Timeout as a TaskCanceledException.
+			catch (Exception ex) when (ex is TimeoutException || ex is TaskCanceledException)
 			{
 				Log.Error(ex);
 
@@ -230,13 +231,11 @@ namespace MellaLio.Apps
 			}
 			catch (Exception ex)
 			{
-				// Only service errors reach customException; other exceptions are dropped and the
-				// caller just sees the partial or null result.
-				if (ex is MellaLioException mellaLioException)
-				{ 
-					Log.Error(mellaLioException);
-					customException?.Invoke(mellaLioException); 
-				}
+				// Service errors reach customException as they are; any other failure (network,
+				// unreadable or null body) reaches it too, with its message as the error.
+				MellaLioException mellaLioException = ex as MellaLioException ?? new MellaLioException(ex.Message, ex) { ResultError = ex.Message };
+				Log.Error(mellaLioException);
+				customException?.Invoke(mellaLioException); 
 			}
 
             return result;
@@ -294,7 +293,8 @@ namespace MellaLio.Apps
 
 				Log.Info($"Result {methodName}");
 			}
-			catch (TimeoutException ex)
+			// HttpClient reports its Timeout as a TaskCanceledException.
+			catch (Exception ex) when (ex is TimeoutException || ex is TaskCanceledException)
 			{
 				Log.Error(ex);
 
@@ -306,11 +306,8 @@ namespace MellaLio.Apps
 						  properties: new Tuple<string, string>(nameof(ex.Message), ex.Message)
 				);
 
-				// A refused document reaches customException, as service errors do in Run.
-				if (ex is MellaLioException mellaLioException)
-				{
-					customException?.Invoke(mellaLioException);
-				}
+				// A refused document or any other failure reaches customException, as in Run.
+				customException?.Invoke(ex as MellaLioException ?? new MellaLioException(ex.Message, ex) { ResultError = ex.Message });
 			}
 			return result;
 		}

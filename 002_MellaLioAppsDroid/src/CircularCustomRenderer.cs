@@ -17,7 +17,7 @@ namespace MellaLio.Apps.Droid
             {
                 var customWebView = Element as CustomWebView;
                 Control.Settings.AllowUniversalAccessFromFileURLs = true;
-                Control.LoadUrl(string.Format("file:///android_asset/pdfjs/web/viewer.html?file={0}", string.Format("file:///android_asset/{0}", WebUtility.UrlEncode(customWebView.Uri))));
+                Control.LoadUrl(string.Format("file:///android_asset/pdfjs/web/viewer.html?file={0}", string.Format(customWebView.IsAsset ? "file:///android_asset/{0}" : "file:///{0}", WebUtility.UrlEncode(customWebView.Uri))));
             }
         }
     }

@@ -58,7 +58,7 @@ namespace MellaLio.Apps.Droid
             base.OnElementPropertyChanged(sender, e);
 
             // Keeps the dial and its label in sync whenever this branch runs.
-            if (e.PropertyName == "PropertyName")
+            if (e.PropertyName == CustomHud.PercentProperty.PropertyName)
             {
                 _radial.Value = Element.Percent;
                 SetValueText(Element.Percent);

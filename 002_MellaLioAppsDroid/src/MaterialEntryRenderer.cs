@@ -82,8 +82,13 @@ namespace MellaLio.Apps.Droid
         {
             base.OnElementPropertyChanged(sender, e);
 
-            // Text has no branch here. Text typed into the EditText is copied back to the Entry by
-            // EditTextOnTextChanged.
+            // Text set from code is copied into the EditText; text typed there is copied back to
+            // the Entry by EditTextOnTextChanged, and is then the same, so it is not set again.
+            if (e.PropertyName == Xamarin.Forms.Entry.TextProperty.PropertyName && NativeView.EditText.Text != Element.Text)
+            {
+                SetText();
+            }
+
             if (e.PropertyName == Xamarin.Forms.Entry.PlaceholderProperty.PropertyName)
             {
                 SetHintText();
@@ -194,7 +199,7 @@ namespace MellaLio.Apps.Droid
                     break;
 
                 case "Xamarin.Forms.EmailKeyboard":
-                    NativeView.EditText.InputType = Android.Text.InputTypes.TextVariationEmailAddress;
+                    NativeView.EditText.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationEmailAddress;
                     break;
 
                 default:

@@ -40,13 +40,16 @@ public class DocumentTests
     }
 
     [Fact]
-    public void ARefusedDocumentShowsDownloadFailed()
+    public void ARefusedDocumentOrOneWithNoUsableFileNameShowsDownloadFailed()
     {
         using var session = new Session();
+        session.Server.Accounts["DUPONT01"].Data.Dossiers[0].Prets[0].DataDocuments[2].Nom = "Σύμβαση";
         session.SignIn("DUPONT01", "Maison2024!");
         session.Menu("Mes documents");
         session.Tap("Crédit Achat");
         Assert.Contains(I18N.DownloadFailed, session.Tap("Attestation fiscale 2024"));
+        session.Do(I18N.Close);
+        Assert.Contains(I18N.DownloadFailed, session.Tap("Σύμβαση"));
     }
 
     [Fact]

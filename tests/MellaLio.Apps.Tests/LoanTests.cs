@@ -74,7 +74,7 @@ public class LoanTests
         using var session = new Session();
         session.SignIn("DUPONT01", "Maison2024!");
         var inbox = session.Menu("Ma messagerie");
-        var lines = inbox.Split('\n').Where(l => l.Contains("(fa-envelope)")).ToList();
+        var lines = inbox.Split('\n').Where(l => l.Contains("(fa-envelope")).ToList();
         Assert.Equal(new[] { "Changement d'horaires", "Nouvel avis d'échéance", "Rappel de paiement", "Bienvenue" }, lines.Select(l => l.Split(" · ")[1]));
 
         var message = session.Tap("Changement d'horaires");

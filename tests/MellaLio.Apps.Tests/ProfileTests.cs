@@ -46,7 +46,11 @@ public class ProfileTests
     [Fact]
     public void TheProfileShowsPhoneAndMailLockedAndTheMovedInNoticeIsSentOnlyWhenConfirmed()
     {
-        using var session = SignedIn();
+        using var session = new Session();
+        // The excluded loan comes first: the notice must name the loan that qualifies.
+        session.Server.Accounts["DUPONT01"].Data.Dossiers[0].Prets.Reverse();
+        session.SignIn("DUPONT01", "Maison2024!");
+        session.Menu("Mon profil");
         var profile = session.Screen;
         Assert.Contains("entry \"Numéro de GSM\": 0470123456 (locked)", profile);
         Assert.Contains("entry \"Adresse e-mail\": jean.dupont@mail.be (locked)", profile);

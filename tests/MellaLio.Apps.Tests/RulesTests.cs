@@ -29,6 +29,16 @@ public class RulesTests
         Assert.True(Singleton.Current.Validator.Validate("x", new string[0]));
     }
 
+    [Fact]
+    public void ANullValueFailsTheRulesAndMarksTheProfileFieldInvalid()
+    {
+        Assert.False(Valid(null, "login"));
+        Assert.False(Valid(null, "required"));
+        var input = new Models.ProfileInput("required") { MessageError = "requis", Value = "a" };
+        input.Value = null;
+        Assert.Equal("requis", input.ErrorText);
+    }
+
     [Theory]
     [InlineData("abcdef", "abcxyz", true)]
     [InlineData("abcdef", "uvwxyz", false)]

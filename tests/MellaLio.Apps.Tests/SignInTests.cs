@@ -35,6 +35,14 @@ public class SignInTests
     }
 
     [Fact]
+    public void AnUnreachableServiceShowsTheCauseOfTheFailure()
+    {
+        using var session = new Session();
+        session.Server.App.StopAsync().GetAwaiter().GetResult();
+        Assert.Contains("Connection refused", session.SignIn("DUPONT01", "Maison2024!"));
+    }
+
+    [Fact]
     public void ForgotPasswordAsksToContactThePartner()
     {
         using var session = new Session();

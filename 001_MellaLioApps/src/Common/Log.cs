@@ -120,9 +120,9 @@ namespace MellaLio.Apps.Common
 
 			if (includeUserId)
 			{
-				// The result of this check is discarded, so a null or blank id is still added.
-				string.IsNullOrWhiteSpace(Singleton.Current.Id);
-				dico.Add("UserId", Singleton.Current.Id);
+				// A null or blank id is left out.
+				if (!string.IsNullOrWhiteSpace(Singleton.Current.Id))
+					dico.Add("UserId", Singleton.Current.Id);
 			}
 
 			return dico;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Globalization;
+using System.Numerics;
 
 
 namespace MellaLio.Apps.Common
@@ -115,9 +116,9 @@ namespace MellaLio.Apps.Common
             // Is it empty ?
             m_RulesFunctions.Add("required", (ValueChamp, rulesDivisees) =>
             {
-                // A null value throws here, because only surrounding whitespace is trimmed before
-                // the length is checked.
-                ValueChamp = ValueChamp.Trim();
+                // A null value counts as empty; only surrounding whitespace is trimmed before the
+                // length is checked.
+                ValueChamp = (ValueChamp ?? "").Trim();
                 return ValueChamp.Length > 0;
             }
             );
@@ -140,7 +141,7 @@ namespace MellaLio.Apps.Common
 
             m_RulesFunctions.Add("login", (ValueChamp, rulesDivisees) =>
             {
-                ValueChamp = ValueChamp.Trim();
+                ValueChamp = ValueChamp?.Trim();
 
                 // Only digits, capital letters and the listed symbols are allowed after trimming,
                 // so any lowercase letter fails.
@@ -190,14 +191,15 @@ namespace MellaLio.Apps.Common
                     return false;
                 }
 
-                int minval, maxval;
+                int minval;
+                BigInteger maxval;
                 
                 //ok it's a digit, will true by default
                 if (rulesDivisees.Length > 1)
                 {
                     // For "int|min|5", a value of "7" passes because 7 >= 5. A digit string too
-                    // large for int fails TryParse and falls through to true.
-                    if (int.TryParse(rulesDivisees[2], out minval) && int.TryParse(ValueChamp, out maxval))
+                    // large for int is still compared, so it fails a max bound.
+                    if (int.TryParse(rulesDivisees[2], out minval) && BigInteger.TryParse(ValueChamp, out maxval))
                     {
                         switch (rulesDivisees[1])
                         {
@@ -236,7 +238,7 @@ namespace MellaLio.Apps.Common
                 //Trim all blank characters on the begining and at the end
                 ValueChamp = ValueChamp.Trim();
 
-                return Regex.IsMatch(ValueChamp, "^[\\w!#$%&\'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&\'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$");
+                return Regex.IsMatch(ValueChamp, "^[\\w!#$%&\'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&\'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$");
             }
             ); 
             

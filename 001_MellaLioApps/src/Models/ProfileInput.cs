@@ -42,11 +42,11 @@ namespace MellaLio.Apps.Models
                     Validated = true;
 
                     // Validation string
-                    if (!Singleton.Current.Validator.Validate(valueToChanged.ToString(), this.ValidationString.ToArray()))
+                    if (!Singleton.Current.Validator.Validate(valueToChanged?.ToString(), this.ValidationString.ToArray()))
                         Validated = false;
 
                     // Validation delegate
-                    if (!Singleton.Current.Validator.Validate(valueToChanged.ToString(), this.ValidationDelegate.ToArray()))
+                    if (!Singleton.Current.Validator.Validate(valueToChanged?.ToString(), this.ValidationDelegate.ToArray()))
                         Validated = false;
 
                     // Error message purpose

@@ -43,7 +43,7 @@ namespace MellaLio.Apps.ViewModels
             else
             {
                 Disclaimer = Singleton.Current.Disclaimer;
-                AcceptDisclaimerCommand = new Command(AcceptDisclaimerCommandAction);
+                AcceptDisclaimerCommand = new Command(AcceptDisclaimerCommandAction, _ => !IsBusy);
             }
         }
 

@@ -150,14 +150,13 @@ namespace MellaLio.Apps.ViewModels
                 // the download call returns.
                 var fileName = selectedDocument.Title.Replace("-", "").Replace(" ", "");
                 // Keeps only ASCII letters, digits and dots, e.g. "Avis d'échéance-2.pdf" becomes
-                // "Avisdchance2.pdf". A title with no allowed character makes Aggregate throw on
-                // an empty sequence.
+                // "Avisdchance2.pdf". A title with no allowed character gives an empty name, which
+                // the save below refuses.
                 Regex rgx = new Regex("[a-zA-Z0-9.]");
                 fileName = fileName.ToCharArray().ToList().Where(c => rgx.IsMatch(c.ToString()))
-                           .Select(c => c.ToString()).Aggregate((a, b) => a + b);
+                           .Select(c => c.ToString()).Aggregate(string.Empty, (a, b) => a + b);
 
-                // Save or display failures are swallowed, so the user gets no feedback on this
-                // path.
+                // Save or display failures show the same alert as a failed download.
                 try
                 {
                     DependencyService.Get<IFileStorage>().Save(fileName, ms.ToArray());
@@ -171,7 +170,7 @@ namespace MellaLio.Apps.ViewModels
                 }
                 catch(Exception)
                 {
-                    
+                    await DisplayAlert(I18N.Info, I18N.DownloadFailed, I18N.Close);
                 }
                 
             }

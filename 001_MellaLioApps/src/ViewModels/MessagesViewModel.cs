@@ -110,7 +110,7 @@ namespace MellaLio.Apps.ViewModels
                     Messages.Add(new Models.Message
                     {
                         Id = message.Id,
-                        Icon = message.Read ? "fa-envelope" : "fa-envelope",
+                        Icon = message.Read ? "fa-envelope" : "fa-envelope-o",
                         Title = message.Titre,
                         Description = message.Description,
                         Date = message.Cree,

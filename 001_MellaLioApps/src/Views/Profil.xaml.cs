@@ -105,8 +105,8 @@ namespace MellaLio.Apps.Views
                         HorizontalOptions = LayoutOptions.Center,
                         FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label))
                     });
-                    // The command parameter is the first collected loan's PretID, not necessarily
-                    // the loan that passed the check above.
+                    // The command parameter is the PretID of the first loan that passed the check
+                    // above.
                     var btnBienIntegre = new Button
                     {
                         Text=I18N.Profil_BtnBienIntegre,
@@ -114,7 +114,7 @@ namespace MellaLio.Apps.Views
                         TextColor=Color.White,
                         VerticalOptions = LayoutOptions.End,
                         Command=profilViewModel.BienIntegreCommand,
-                        CommandParameter=pretList[0].PretID
+                        CommandParameter=pretList.First(p => !p.TypePret.Contains("PAT")).PretID
                     };
                     stackInfosPaiementStandard.Children.Add(btnBienIntegre);
                 }
