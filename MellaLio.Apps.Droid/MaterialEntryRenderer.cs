@@ -65,7 +65,7 @@ namespace MellaLio.Apps.Droid
                 SetBackgroundColor();
                 SetKeyboard();
 
-                SetHintUndernlineColorToGray();
+                SetHintUnderlineColorToGray();
 
                 // Disabling is applied only here, at creation.
                 if (!Element.IsEnabled)
@@ -130,7 +130,7 @@ namespace MellaLio.Apps.Droid
 
             // Don't reset underline and hint color on first change of text.
             if (NativeView.EditText.HasFocus)
-                SetHintUndernlineColorToAccent();
+                SetHintUnderlineColorToAccent();
         }
 
         private void EditTextOnFocusChanged(object sender, FocusChangeEventArgs focusChangedEventArgs)
@@ -141,14 +141,14 @@ namespace MellaLio.Apps.Droid
 
             if (!focusChangedEventArgs.HasFocus)
             {
-                SetHintUndernlineColorToGray();
+                SetHintUnderlineColorToGray();
                 inputMethodManager.HideSoftInputFromWindow(view.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             else
             {
                 // Focus gain shows the keyboard in two ways: ShowSoftInput and then
                 // ToggleSoftInput.
-                SetHintUndernlineColorToAccent();
+                SetHintUnderlineColorToAccent();
 
                 Control.RequestFocus();
 
@@ -218,7 +218,7 @@ namespace MellaLio.Apps.Droid
             return view;
         }
 
-        private void SetHintUndernlineColorToGray()
+        private void SetHintUnderlineColorToGray()
         {
             // A red PlaceholderColor keeps the underline red in both the focused and unfocused
             // states.
@@ -228,7 +228,7 @@ namespace MellaLio.Apps.Droid
                 SetHintUnderlineColor(Xamarin.Forms.Color.Gray);
         }
 
-        private void SetHintUndernlineColorToAccent()
+        private void SetHintUnderlineColorToAccent()
         {
             if (Element?.PlaceholderColor == red)
                 SetHintUnderlineColor(red);

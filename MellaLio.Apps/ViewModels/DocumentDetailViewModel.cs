@@ -52,9 +52,9 @@ namespace MellaLio.Apps.ViewModels
                     // General documents and loan documents are fetched through different service
                     // calls, keyed by the same Id.
                     if (selectedDocument.General)
-                        await ServiceReferenceBuilder.RequestDocForAll(requestDocParams, SuccessHandling, ErrorHandlind);
+                        await ServiceReferenceBuilder.RequestDocForAll(requestDocParams, SuccessHandling, ErrorHandling);
                     else
-                        await ServiceReferenceBuilder.RequestDoc(requestDocParams, SuccessHandling, ErrorHandlind);
+                        await ServiceReferenceBuilder.RequestDoc(requestDocParams, SuccessHandling, ErrorHandling);
 
                     selectedDocument = null;
                 });
@@ -164,8 +164,8 @@ namespace MellaLio.Apps.ViewModels
                     // match the name passed to Save.
                     var filePath = DependencyService.Get<IFileStorage>().GetPath() + "/" + fileName;
 
-                    var x = new CustomWebView { Uri = filePath, IsAsset = false };
-                    await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new ContentPage() { Content = x }, true);
+                    var pdfView = new CustomWebView { Uri = filePath, IsAsset = false };
+                    await ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new ContentPage() { Content = pdfView }, true);
                     
                 }
                 catch(Exception)
@@ -176,7 +176,7 @@ namespace MellaLio.Apps.ViewModels
             }
         }
 
-        private async void ErrorHandlind(MellaLioException ex)
+        private async void ErrorHandling(MellaLioException ex)
         {
             await DisplayAlert(I18N.Info, I18N.DownloadFailed, I18N.Close);
         }

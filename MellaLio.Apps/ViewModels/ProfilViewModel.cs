@@ -8,8 +8,8 @@ using MellaLio.Apps.Models;
 
 namespace MellaLio.Apps.ViewModels {
     /// <summary>
-    /// Shows the user's phone and e-mail read-only and lets them confirm that financed works are
-    /// finished.
+    /// Shows the user's phone and e-mail read-only and lets them report moving into the financed
+    /// home.
     /// </summary>
     class ProfilViewModel : ViewModel {
 

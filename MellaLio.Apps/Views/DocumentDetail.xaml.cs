@@ -82,11 +82,11 @@ namespace MellaLio.Apps.Views
             var grouping = new ObservableCollection<CoreViewModel.Grouping<string, Models.Document>>();
 
             // Distinct keeps first-seen order, so sections A, B, A give groups A then B.
-            string[] uniqueDates = vm.ListeDocuments.Select(x => x.Section).Distinct().ToArray();
+            string[] uniqueSections = vm.ListeDocuments.Select(x => x.Section).Distinct().ToArray();
 
-            for(int i =0; i < uniqueDates.Length; ++i)
+            for(int i =0; i < uniqueSections.Length; ++i)
             {
-                var grpBy = uniqueDates[i];
+                var grpBy = uniqueSections[i];
                 if(vm.ListeDocuments.Any(d=>d.Section==grpBy))
                     grouping.Add(new CoreViewModel.Grouping<string, Models.Document>(grpBy, new List<Models.Document>()));
             }

@@ -33,27 +33,27 @@ namespace MellaLio.Apps.Views {
 			var vm = (InfoProduitViewModel)BindingContext;
 			// A blank number gets no tap handler, in step with its label being hidden.
 			if (!string.IsNullOrWhiteSpace (vm.TelephoneGuichet)) {
-				var t = new TapGestureRecognizer ();
-				t.Tapped += (s, e) => {
-					var task = CrossMessaging.Current.PhoneDialer;
+				var tapToCallGesture = new TapGestureRecognizer ();
+				tapToCallGesture.Tapped += (s, e) => {
+					var phoneDialer = CrossMessaging.Current.PhoneDialer;
 					// On a device that cannot dial, the tap does nothing.
-					if (task.CanMakePhoneCall) {
-						task.MakePhoneCall (vm.TelephoneGuichet);
+					if (phoneDialer.CanMakePhoneCall) {
+						phoneDialer.MakePhoneCall (vm.TelephoneGuichet);
 					}
 				};
-				this.tapToCall.GestureRecognizers.Add (t);
+				this.tapToCall.GestureRecognizers.Add (tapToCallGesture);
 			}
 
 			if (!string.IsNullOrWhiteSpace (vm.MailGuichet)) {
-				var t = new TapGestureRecognizer ();
-				t.Tapped += (s, e) => {
-					var task = CrossMessaging.Current.EmailMessenger;
+				var tapToMailGesture = new TapGestureRecognizer ();
+				tapToMailGesture.Tapped += (s, e) => {
+					var emailMessenger = CrossMessaging.Current.EmailMessenger;
 					// Likewise, without e-mail support the tap is ignored.
-					if (task.CanSendEmail) {
-						task.SendEmail (vm.MailGuichet);
+					if (emailMessenger.CanSendEmail) {
+						emailMessenger.SendEmail (vm.MailGuichet);
 					}
 				};
-				this.tapToMail.GestureRecognizers.Add (t);
+				this.tapToMail.GestureRecognizers.Add (tapToMailGesture);
 			}
 		}
 

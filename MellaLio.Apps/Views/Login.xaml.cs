@@ -21,11 +21,11 @@ namespace MellaLio.Apps.Views
             {
                 return;
             }
-            TapGestureRecognizer btnForgetPassword_gesture0 = new TapGestureRecognizer();
+            TapGestureRecognizer forgetPasswordGesture = new TapGestureRecognizer();
             // The handler keeps this view model, not any later context; a null
             // ForgetPasswordCommand makes taps do nothing.
-            btnForgetPassword_gesture0.Tapped += (s, e) => { vm.ForgetPasswordCommand?.Execute(null); };
-            this.btnForgetPassword.GestureRecognizers.Add(btnForgetPassword_gesture0);
+            forgetPasswordGesture.Tapped += (s, e) => { vm.ForgetPasswordCommand?.Execute(null); };
+            this.btnForgetPassword.GestureRecognizers.Add(forgetPasswordGesture);
         }
     }
 }

@@ -50,15 +50,15 @@ namespace MellaLio.Apps.Views
             // Lets the view model push pages onto this page's navigation stack.
             MenuViewModel.NavigateToViewModelDelegate = new Func<Type, Func<object>, Task<bool>>(NavigateToViewModel);
 
-            var tapModeule = new TapGestureRecognizer();
-            tapModeule.Tapped += (se, ev) => {
+            var tapDisclaimer = new TapGestureRecognizer();
+            tapDisclaimer.Tapped += (se, ev) => {
 
                 var mainPage = (MasterDetailPage)((App)Application.Current).MainPage;
                 mainPage.Detail = new IconNavigationPage(ViewFactory.Create<DisclaimerViewModel>() as Page);
                 mainPage.IsPresented = false;
 
             };
-            disclaimer.GestureRecognizers.Add(tapModeule);
+            disclaimer.GestureRecognizers.Add(tapDisclaimer);
 
             var taplogout = new TapGestureRecognizer();
             taplogout.Tapped += (se, ev) =>

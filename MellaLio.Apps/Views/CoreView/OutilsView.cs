@@ -61,23 +61,23 @@ namespace MellaLio.Apps.Views.CoreView
                 taskResult.SetResult(null);
             };
 
-            var sl3 = new StackLayout
+            var buttonsLayout = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
                 Children = { btnClose, btnCancel }
             };
 
-            var px = new StackLayout
+            var promptLayout = new StackLayout
             {
                 Padding = new Thickness(0, 40, 0, 0),
                 VerticalOptions = LayoutOptions.StartAndExpand,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 Orientation = StackOrientation.Vertical,
-                Children = { lblPrompt, lblHeader, txtInput, sl3 }
+                Children = { lblPrompt, lblHeader, txtInput, buttonsLayout }
             };
 
             var contentPage = new ContentPage();
-            contentPage.Content = px;
+            contentPage.Content = promptLayout;
 
             #endregion Création Prompt
             // The push is not awaited; the returned task does not mean the page is on screen yet.
@@ -201,10 +201,10 @@ namespace MellaLio.Apps.Views.CoreView
             {
                 // Looks up the matching loan in the cached data; a missing file or loan gives null
                 // and the count falls back to 0.
-                var tp = Singleton.Current.Data.Dossiers.FirstOrDefault(d => d.DossierID == produit.DossierID)?.Prets.FirstOrDefault(p => p.PretID == produit.PretID);
+                var pret = Singleton.Current.Data.Dossiers.FirstOrDefault(d => d.DossierID == produit.DossierID)?.Prets.FirstOrDefault(p => p.PretID == produit.PretID);
 
 
-                int number = tp?.DataDocuments.Count() ?? 0;
+                int number = pret?.DataDocuments.Count() ?? 0;
                 // French plural applies only above one, so 0 and 1 both read "document
                 // disponible", and 2 reads "documents disponibles".
                 var plurial = number > 1 ? "s" : string.Empty;
