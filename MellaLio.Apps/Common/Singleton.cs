@@ -15,7 +15,7 @@ namespace MellaLio.Apps.Common
         /// Lazily creates the single shared instance on first access; the private constructor keeps
         /// other code from making more.
         /// </summary>
-        public static Singleton Current { get { var singleton = _instance ?? new Singleton(); _instance = singleton; return singleton; } }
+        public static Singleton Current { get { return _instance ?? (_instance = new Singleton()); } }
 
         #region Annonym
         public string TokenWithoutValidation { get; set; }
@@ -131,7 +131,7 @@ namespace MellaLio.Apps.Common
         /// Builds one Validator per Singleton and reuses it, so the rule names are registered only
         /// once through this path.
         /// </summary>
-        public Validator Validator { get { var singleton = this; var validator = _Validator ?? new Validator(); Validator value = validator; singleton._Validator = validator; return value; } }
+        public Validator Validator { get { return _Validator ?? (_Validator = new Validator()); } }
 
         #region DeviceId
         public Guid? DeviceId

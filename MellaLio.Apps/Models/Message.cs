@@ -7,8 +7,8 @@ namespace MellaLio.Apps.Models
         public int Id { get; set; }
 
         /// <summary>
-        /// When no icon was set, the envelope icon is returned; the message type is read but does
-        /// not affect the result.
+        /// When no icon was set, the envelope icon is returned; the message type does not affect the
+        /// result.
         /// </summary>
         public string Icon
         {
@@ -16,7 +16,6 @@ namespace MellaLio.Apps.Models
             {
                 if (icon == null)
                 {
-                    var type = typeMessage.typeMessage;
                     return "fa-envelope";
                 }
                 return icon;

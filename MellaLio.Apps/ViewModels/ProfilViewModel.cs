@@ -62,7 +62,7 @@ namespace MellaLio.Apps.ViewModels {
             bool confirm = await DisplayAlert(I18N.Profil_TitreBienIntegre, I18N.Profil_BtnBienIntegre_Confirm, I18N.Confirm, I18N.Cancel);
             // The server is called only after the user confirms.
             if (confirm) {
-                var response = await ServiceReferenceBuilder.HomeIntegreted(new HomeIntegretedParams { PretId = pretId });
+                await ServiceReferenceBuilder.HomeIntegreted(new HomeIntegretedParams { PretId = pretId });
             }
         }
 

@@ -31,7 +31,7 @@ namespace MellaLio.Apps.Views
 
 
             // The view model opens further pages through this page's navigation stack.
-            vm.NavigateToViewModelDelegate = new Func<Type, Func<object>, Task<bool>>(NavigateToViewModel);
+            vm.NavigateToViewModelDelegate = NavigateToViewModel;
 
             vm.DocumentsLoadedEvent += (sender, e) =>
             {

@@ -61,7 +61,7 @@ namespace MellaLio.Apps.Views
         {
             // The factory's result is cast to ViewModel, so anything else throws
             // InvalidCastException.
-            var page = (Page)ViewFactory.Create(tViewModel, () => { return (ViewModel)viewModelFactory(); });
+            var page = ViewFactory.Create(tViewModel, () => { return (ViewModel)viewModelFactory(); });
 
             await Navigation.PushAsync(page);
 

@@ -24,8 +24,8 @@ namespace MellaLio.Apps.Views
                 return;
             // Both delegates are set before InitializeAsync so that initialization can already
             // navigate forward or back.
-            this.editProfileViewModel.NavigateToViewModelDelegate = new Func<Type, Func<object>, Task<bool>>(this.NavigateToViewModel);
-            this.editProfileViewModel.NavigateBackDelegate = new Func<Task<bool>>(this.NavigateBackToViewModel);            
+            this.editProfileViewModel.NavigateToViewModelDelegate = this.NavigateToViewModel;
+            this.editProfileViewModel.NavigateBackDelegate = this.NavigateBackToViewModel;            
             this.createLayoutForm();
             await this.editProfileViewModel.InitializeAsync();
         }

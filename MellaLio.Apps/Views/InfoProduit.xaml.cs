@@ -59,7 +59,7 @@ namespace MellaLio.Apps.Views {
 
 		async Task<bool> NavigateToViewModel (Type tViewModel, Func<object> viewModelFactory) {
 			await Navigation.PushAsync (ViewFactory.Create (tViewModel, () => (ViewModel)viewModelFactory ()));
-			return await Task.FromResult (true);
+			return true;
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace MellaLio.Apps.Views
                 ((MasterPageItem)model).Selected = model == item;
             }
 
-            var mainPage = (MasterDetailPage)((App)Application.Current).MainPage;
+            var mainPage = (MasterDetailPage)Application.Current.MainPage;
             // Each selection wraps the target in a new navigation page, so the detail's earlier
             // back stack is dropped.
             mainPage.Detail = new IconNavigationPage(item.TargetPage);
@@ -48,12 +48,12 @@ namespace MellaLio.Apps.Views
             }
 
             // Lets the view model push pages onto this page's navigation stack.
-            MenuViewModel.NavigateToViewModelDelegate = new Func<Type, Func<object>, Task<bool>>(NavigateToViewModel);
+            MenuViewModel.NavigateToViewModelDelegate = NavigateToViewModel;
 
             var tapDisclaimer = new TapGestureRecognizer();
             tapDisclaimer.Tapped += (se, ev) => {
 
-                var mainPage = (MasterDetailPage)((App)Application.Current).MainPage;
+                var mainPage = (MasterDetailPage)Application.Current.MainPage;
                 mainPage.Detail = new IconNavigationPage(ViewFactory.Create<DisclaimerViewModel>() as Page);
                 mainPage.IsPresented = false;
 
@@ -63,7 +63,7 @@ namespace MellaLio.Apps.Views
             var taplogout = new TapGestureRecognizer();
             taplogout.Tapped += (se, ev) =>
             {
-                var app = (App)Application.Current;
+                var app = Application.Current;
                 var mainPage = (MasterDetailPage)app.MainPage;
                 // Logout swaps the whole MainPage for the login page, discarding the master-detail
                 // page; its reference is captured first so the drawer can still be closed.
@@ -83,7 +83,7 @@ namespace MellaLio.Apps.Views
 
         async Task<bool> NavigateToViewModel(Type tViewModel, Func<object> viewModelFactory)
         {
-            await Navigation.PushAsync((Page)ViewFactory.Create(tViewModel, () => (ViewModel)viewModelFactory()));
+            await Navigation.PushAsync(ViewFactory.Create(tViewModel, () => (ViewModel)viewModelFactory()));
             return true;
         }
     }

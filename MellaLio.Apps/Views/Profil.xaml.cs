@@ -38,7 +38,7 @@ namespace MellaLio.Apps.Views
             var tbbEdit = new IconToolbarItem
             {
                 Text ="Editer le profil",
-                Icon =(FileImageSource)"fa-edit",
+                Icon ="fa-edit",
                 IconColor = Device.RuntimePlatform == Device.Android ? Color.White : (Color)App.Current.Resources["Nepal"]
             };
             // The path resolves against the page's BindingContext, so "EditProfile" must be a
@@ -56,7 +56,7 @@ namespace MellaLio.Apps.Views
         private async Task<bool> NavigateToViewModel(System.Type tViewModel, System.Func<object> viewModelFactory)
         {
             // Always returns true once the push has completed.
-            await Navigation.PushAsync((Page)ViewFactory.Create(tViewModel, () => (ViewModel)viewModelFactory()));
+            await Navigation.PushAsync(ViewFactory.Create(tViewModel, () => (ViewModel)viewModelFactory()));
             return true;
         }
 

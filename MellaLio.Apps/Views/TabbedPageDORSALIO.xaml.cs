@@ -14,27 +14,27 @@ namespace MellaLio.Apps.Views
             // does.
             var initialPage = new IconNavigationPage(ViewFactory.Create<IndexViewModel>() as Page)
             {
-                Icon = (FileImageSource)"fa-home",
+                Icon = "fa-home",
                 Title=TitleByPlatform("Accueil")
             };
             var messagesPage = new IconNavigationPage(ViewFactory.Create<MessagesViewModel>() as Page)
             {
-                Icon = (FileImageSource)"fa-commenting-o"
+                Icon = "fa-commenting-o"
                 ,Title=TitleByPlatform("Messagerie")
             };
             var documentsPage = new IconNavigationPage(ViewFactory.Create<DocumentDetailViewModel>() as Page)
             {
-                Icon = (FileImageSource)"fa-file-text-o",
+                Icon = "fa-file-text-o",
                 Title=TitleByPlatform("Documents")
             };
             var notificationsPage = new IconNavigationPage(ViewFactory.Create<NotificationViewModel>() as Page)
             {
-                Icon = (FileImageSource)"fa-info",
+                Icon = "fa-info",
                 Title = TitleByPlatform("Informations")
             };
             var profilPage = new IconNavigationPage(ViewFactory.Create<ProfilViewModel>() as Page)
             {
-                Icon = (FileImageSource)"fa-user"
+                Icon = "fa-user"
                 , Title = TitleByPlatform("Profil")
             };
 

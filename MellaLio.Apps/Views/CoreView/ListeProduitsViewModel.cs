@@ -2,7 +2,6 @@ using MellaLio.Apps.Models;
 using MellaLio.Apps.ViewModels;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using MellaLio.Apps.ViewModels;
 using Xfx;
 using MellaLio.Apps.Common;
 using System.Net.Http;

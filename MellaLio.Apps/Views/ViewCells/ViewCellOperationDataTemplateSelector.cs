@@ -20,15 +20,12 @@ namespace MellaLio.Apps.Views.ViewCells
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            const bool v = true;
             var op = item as Operation;
             if (op == null)
                 return null;
             switch (op.isOperation)
             {
-                // The when clause compares against v, which is always true, so this branch matches
-                // exactly when isOperation is true.
-                case true when op.isOperation == v:
+                case true:
                     return OperationProduit;
                 // Only isOperation false reaches this branch.
                 default:
