@@ -43,8 +43,8 @@ namespace MellaLio.Apps
 
 					using (HttpClient client = new HttpClient()
 					{ 
-						MaxResponseContentBufferSize = 1024  * 256,
-						Timeout = new TimeSpan(0, 0, 10)
+						MaxResponseContentBufferSize = Constants.MAX_RESPONSE_CONTENT_BUFFER_SIZE,
+						Timeout = new TimeSpan(0, 0, Constants.ENDPOINT_TIMEOUT_SECOND)
 					})
 					using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, methodAddress))
 					{
@@ -68,86 +68,62 @@ namespace MellaLio.Apps
 		{
 			// The method name passed explicitly is both the URL segment and the MethodGuid lookup
 			// key.
-			AuthenticationResult result = await Run<AuthenticationParams, AuthenticationResult>(args, nameof(Authentication), execute, customException);
-
-			return result;
+			return await Run<AuthenticationParams, AuthenticationResult>(args, nameof(Authentication), execute, customException);
 		}
 
 		public static async Task<AuthenticationSendCodeResult> AuthenticationSendCode(AuthenticationSendCodeParams args, Action<AuthenticationSendCodeResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			AuthenticationSendCodeResult result = await Run<AuthenticationSendCodeParams, AuthenticationSendCodeResult>(args, nameof(AuthenticationSendCode), execute, customException);
-
-			return result;
+			return await Run<AuthenticationSendCodeParams, AuthenticationSendCodeResult>(args, nameof(AuthenticationSendCode), execute, customException);
 		}
 
 		public static async Task<AuthenticationCodeResult> AuthenticationCode(AuthenticationCodeParams args, Action<AuthenticationCodeResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			AuthenticationCodeResult result = await Run<AuthenticationCodeParams, AuthenticationCodeResult>(args, nameof(AuthenticationCode), execute, customException);
-
-			return result;
+			return await Run<AuthenticationCodeParams, AuthenticationCodeResult>(args, nameof(AuthenticationCode), execute, customException);
 		}
 
         public static async Task<SyncDataResult> SyncData(SyncDataParams args, Action<SyncDataResult> execute = null, Action<MellaLioException> customException = null)
 		{
-            SyncDataResult result = await Run<SyncDataParams, SyncDataResult>(args, nameof(SyncData), execute, customException);
-
-			return result;
+            return await Run<SyncDataParams, SyncDataResult>(args, nameof(SyncData), execute, customException);
 		}
 
 		public static async Task<ReadMessageResult> ReadMessage(ReadMessageParams args, Action<ReadMessageResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			ReadMessageResult result = await Run<ReadMessageParams, ReadMessageResult>(args, nameof(ReadMessage), execute, customException);
-
-			return result;
+			return await Run<ReadMessageParams, ReadMessageResult>(args, nameof(ReadMessage), execute, customException);
 		}
 
 		public static async Task<ChangePasswordResult> ChangePassword(ChangePasswordParams args, Action<ChangePasswordResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			ChangePasswordResult result = await Run<ChangePasswordParams, ChangePasswordResult>(args, nameof(ChangePassword), execute, customException);
-
-			return result;
+			return await Run<ChangePasswordParams, ChangePasswordResult>(args, nameof(ChangePassword), execute, customException);
 		}
 
 		public static async Task<AcceptanceDisclaimerResult> AcceptanceDisclaimer(AcceptanceDisclaimerParams args, Action<AcceptanceDisclaimerResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			AcceptanceDisclaimerResult result = await Run<AcceptanceDisclaimerParams, AcceptanceDisclaimerResult>(args, nameof(AcceptanceDisclaimer), execute, customException);
-
-			return result;
+			return await Run<AcceptanceDisclaimerParams, AcceptanceDisclaimerResult>(args, nameof(AcceptanceDisclaimer), execute, customException);
 		}
 
 		public static async Task<ChangePhoneOrMailResult> ChangePhoneOrMail(ChangePhoneOrMailParams args, Action<ChangePhoneOrMailResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			ChangePhoneOrMailResult result = await Run<ChangePhoneOrMailParams, ChangePhoneOrMailResult>(args, nameof(ChangePhoneOrMail), execute, customException);
-
-			return result;
+			return await Run<ChangePhoneOrMailParams, ChangePhoneOrMailResult>(args, nameof(ChangePhoneOrMail), execute, customException);
 		}
 
 		public static async Task<DeleteAccountResult> DeleteAccount(DeleteAccountParams args, Action<DeleteAccountResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			DeleteAccountResult result = await Run<DeleteAccountParams, DeleteAccountResult>(args, nameof(DeleteAccount), execute, customException);
-
-			return result;
+			return await Run<DeleteAccountParams, DeleteAccountResult>(args, nameof(DeleteAccount), execute, customException);
 		}
 
 		public static async Task<HomeIntegretedResult> HomeIntegreted(HomeIntegretedParams args, Action<HomeIntegretedResult> execute = null, Action<MellaLioException> customException = null)
 		{
-			HomeIntegretedResult result = await Run<HomeIntegretedParams, HomeIntegretedResult>(args, nameof(HomeIntegreted), execute, customException);
-
-			return result;
+			return await Run<HomeIntegretedParams, HomeIntegretedResult>(args, nameof(HomeIntegreted), execute, customException);
 		}
 
         public static async Task<Stream> RequestDoc(RequestDocParams args, Action<Stream> execute = null, Action<MellaLioException> customException = null)
         {
-            Stream result = await RunStream<RequestDocParams>(args, nameof(RequestDoc), execute, customException);
-
-            return result;
+            return await RunStream<RequestDocParams>(args, nameof(RequestDoc), execute, customException);
         }
 
         public static async Task<Stream> RequestDocForAll(RequestDocParams args, Action<Stream> execute = null, Action<MellaLioException> customException = null)
         {
-            Stream result = await RunStream<RequestDocParams>(args, nameof(RequestDocForAll), execute, customException);
-
-            return result;
+            return await RunStream<RequestDocParams>(args, nameof(RequestDocForAll), execute, customException);
         }
 
         /// <summary>
@@ -188,8 +164,8 @@ namespace MellaLio.Apps
 
 				using (HttpClient client = new HttpClient()
 				{ 
-					MaxResponseContentBufferSize = 1024  * 256,
-					Timeout = new TimeSpan(0, 0, 10)
+					MaxResponseContentBufferSize = Constants.MAX_RESPONSE_CONTENT_BUFFER_SIZE,
+					Timeout = new TimeSpan(0, 0, Constants.ENDPOINT_TIMEOUT_SECOND)
 				})
                 using (StringContent content = new StringContent(json, Encoding.UTF8, "application/json"))
                 using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, methodAddress) { Content = content })
@@ -267,8 +243,8 @@ namespace MellaLio.Apps
 
 				using (HttpClient client = new HttpClient()
 				{ 
-					MaxResponseContentBufferSize = 1024  * 1024 * 10,
-					Timeout = new TimeSpan(0, 0, 10)
+					MaxResponseContentBufferSize = Constants.MAX_RESPONSE_CONTENT_BUFFER_SIZE_STREAM,
+					Timeout = new TimeSpan(0, 0, Constants.ENDPOINT_TIMEOUT_SECOND_STREAM)
 				})
 				using (StringContent content = new StringContent(json, Encoding.UTF8, "application/json"))
 				using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, methodAddress) { Content = content })
