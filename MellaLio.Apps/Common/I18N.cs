@@ -86,9 +86,9 @@ namespace MellaLio.Apps.Common
 		/// The password variant sends the user back to sign-in while mail and phone variants return
 		/// home; keep texts in step with that behaviour.
 		/// </summary>
-		public static readonly string ChangePassword_MaxTryAttemp = "Trop d'erreurs. Vous devez vous identifier à nouveau.";
-		public static readonly string ChangeMail_MaxTryAttemp = "Trop d'erreurs. Retour à la page accueil.";
-		public static readonly string ChangePhone_MaxTryAttemp = "Trop d'erreurs. Retour à la page accueil.";
+		public static readonly string ChangePassword_MaxTryAttempt = "Trop d'erreurs. Vous devez vous identifier à nouveau.";
+		public static readonly string ChangeMail_MaxTryAttempt = "Trop d'erreurs. Retour à la page accueil.";
+		public static readonly string ChangePhone_MaxTryAttempt = "Trop d'erreurs. Retour à la page accueil.";
 
 		#endregion
 

@@ -43,7 +43,7 @@ namespace MellaLio.Apps.Common
 
         private class PasswordQuality
         {
-            private int MinLengh { get { return 6; } }
+            private int MinLength { get { return 6; } }
 
             public int Length { get; private set; }
             public int Distinct { get; private set; }
@@ -84,7 +84,7 @@ namespace MellaLio.Apps.Common
                 Regex regexSpecial = new Regex(@"[^0-9a-zA-Z]");
                 Special = regexSpecial.Matches(pwd).Count;
 
-                if (Length >= MinLengh)
+                if (Length >= MinLength)
                 {
                     // Length only weighs 0.04, so a short password can still pass on character
                     // classes alone.
@@ -92,7 +92,7 @@ namespace MellaLio.Apps.Common
                 }
                 else
                 {
-                    Advices.Add(string.Format(I18N.PasswordValidation_MinLength_Format, MinLengh));
+                    Advices.Add(string.Format(I18N.PasswordValidation_MinLength_Format, MinLength));
                 }
 
                 if (Lower > 0)

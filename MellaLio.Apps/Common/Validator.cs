@@ -191,22 +191,22 @@ namespace MellaLio.Apps.Common
                     return false;
                 }
 
-                int minval;
-                BigInteger maxval;
+                int bound;
+                BigInteger number;
                 
                 //ok it's a digit, will true by default
                 if (rulesDivisees.Length > 1)
                 {
                     // For "int|min|5", a value of "7" passes because 7 >= 5. A digit string too
                     // large for int is still compared, so it fails a max bound.
-                    if (int.TryParse(rulesDivisees[2], out minval) && BigInteger.TryParse(ValueChamp, out maxval))
+                    if (int.TryParse(rulesDivisees[2], out bound) && BigInteger.TryParse(ValueChamp, out number))
                     {
                         switch (rulesDivisees[1])
                         {
                             case "min":
-                                return (maxval >= minval);
+                                return (number >= bound);
                             case "max":
-                                return (maxval <= minval);
+                                return (number <= bound);
                             default:
                                 return false;
                         }

@@ -75,7 +75,7 @@ namespace MellaLio.Apps.ViewModels
                                     // is shown and the flow stays open.
                                     if (ex.ResultError.Contains("max"))
                                     {
-                                        await DisplayAlert(I18N.Info, I18N.ChangePhone_MaxTryAttemp, I18N.Close);
+                                        await DisplayAlert(I18N.Info, I18N.ChangePhone_MaxTryAttempt, I18N.Close);
                                         Application.Current.MainPage = ViewFactory.CreateAsPage<MasterDetailPageViewModel>();
                                     }
                                     else

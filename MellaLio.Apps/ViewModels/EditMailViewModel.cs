@@ -77,7 +77,7 @@ namespace MellaLio.Apps.ViewModels
                                     // leaves the code box flow so the user can try again.
                                     if (ex.ResultError.Contains("max"))
                                     {
-                                        await DisplayAlert(I18N.Info, I18N.ChangeMail_MaxTryAttemp, I18N.Close);
+                                        await DisplayAlert(I18N.Info, I18N.ChangeMail_MaxTryAttempt, I18N.Close);
                                         Application.Current.MainPage = ViewFactory.CreateAsPage<MasterDetailPageViewModel>();
                                     }
                                     else

@@ -173,7 +173,7 @@ namespace MellaLio.Apps.ViewModels
                                 // able to enter another code.
                                 if (ex.ResultError.Contains("max"))
                                 {
-                                    await DisplayAlert(I18N.Info, I18N.ChangePassword_MaxTryAttemp, I18N.Close);
+                                    await DisplayAlert(I18N.Info, I18N.ChangePassword_MaxTryAttempt, I18N.Close);
                                     Application.Current.MainPage = ViewFactory.CreateAsPage<LoginViewModel>();
                                 }
                                 else

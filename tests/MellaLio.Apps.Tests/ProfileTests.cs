@@ -116,7 +116,7 @@ public class ProfileTests
         using var session = SignedIn("Modifier votre mot de passe");
         FillPasswords(session, "Jardin#77", "Jardin#77");
         session.Tap("button (Valider)");
-        Assert.Contains(I18N.ChangePassword_MaxTryAttemp, SendWrongCodes(session));
+        Assert.Contains(I18N.ChangePassword_MaxTryAttempt, SendWrongCodes(session));
         Assert.Contains("=== Login ===", session.Do(I18N.Close));
     }
 
@@ -152,7 +152,7 @@ public class ProfileTests
         session.Type("Nouveau numéro de GSM", "0476 00 00 00");
         session.Type("picker", "0");
         session.Tap("button (Valider)");
-        Assert.Contains(I18N.ChangePhone_MaxTryAttemp, SendWrongCodes(session));
+        Assert.Contains(I18N.ChangePhone_MaxTryAttempt, SendWrongCodes(session));
         Assert.Contains("=== Accueil ===", session.Do(I18N.Close));
         Assert.Equal("0475 11 22 33", session.Server.Accounts["DUPONT01"].Phone);
     }

@@ -207,10 +207,10 @@ namespace MellaLio.Apps.Views.CoreView
                 int number = pret?.DataDocuments.Count() ?? 0;
                 // French plural applies only above one, so 0 and 1 both read "document
                 // disponible", and 2 reads "documents disponibles".
-                var plurial = number > 1 ? "s" : string.Empty;
+                var plural = number > 1 ? "s" : string.Empty;
                 titleLabelStackLayout.Children.Add(new Label()
                 {
-                    Text = $"{number} document{plurial} disponible{plurial}",
+                    Text = $"{number} document{plural} disponible{plural}",
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                     TextColor = Color.FromRgb(161, 161, 161),
                     Margin = new Thickness(0)
@@ -313,11 +313,11 @@ namespace MellaLio.Apps.Views.CoreView
             #region DOCUMENTS
             
             int number = Singleton.Current.Data.DataDocumentsForAll.Count();
-            var plurial = number > 1 ? "s" : string.Empty;
+            var plural = number > 1 ? "s" : string.Empty;
 
             titleLabelStackLayout.Children.Add(new Label()
             {
-                Text = $"{number} document{plurial} disponible{plurial}",
+                Text = $"{number} document{plural} disponible{plural}",
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 TextColor = Color.FromRgb(161, 161, 161),
                 Margin = new Thickness(0)
